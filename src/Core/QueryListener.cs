@@ -1,0 +1,51 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+using OubHackMS.Crypto;
+
+namespace OubHackMS.Core
+{
+    class QueryListener
+    {
+        private Socket sock;
+        private IPAddress addr = IPAddress.Any;
+        private int port = 8800, iMaxLines = 30;
+        private ManualResetEvent mre = new ManualResetEvent(true);
+
+        public QueryListener()
+        {
+            sock = new Socket(addr.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
+
+            sock.Bind(new IPEndPoint(addr, port));
+            sock.Listen(iMaxLines);
+
+            sock.BeginAccept(onConnect, sock);
+
+            try
+            {
+                while (true)
+                {
+                    mre.Reset();
+                    sock.BeginAccept(onConnect, sock);
+
+                    mre.WaitOne();
+                }
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("An exception occured in the UpdateListener : " + e.Message);
+            }
+        }
+
+        private bool isGoodPacket(char cPacket)
+        {
+            return cPacket == 'l' || cPacket == 'c';
+        }
+
+        private void onConnect(IAsyncResult res)
+        {
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System.Security.Cryptography;
+using System.Text;
+
+namespace OubHackMS.Crypto
+{
+    class RSA
+    {
+        static System.Security.Cryptography.RSACryptoServiceProvider rsa = new System.Security.Cryptography.RSACryptoServiceProvider(2048);
+
+        public static byte[] encrpyt(string sXML, byte[] bData)
+        {
+            rsa.FromXmlString(sXML);
+
+            return rsa.Encrypt(bData, true);
+        }
+
+        public static byte[] decrypt(string sXML, byte[] bData)
+        {
+            rsa.FromXmlString(sXML);
+
+            return rsa.Decrypt(bData, true);
+        }
+
+        public static string encrpyt(string sXML, string sData)
+        {
+            rsa.FromXmlString(sXML);
+
+            return Encoding.UTF8.GetString(rsa.Encrypt(Encoding.UTF8.GetBytes(sData), true));
+        }
+
+        public static string decrypt(string sXML, string sData)
+        {
+            rsa.FromXmlString(sXML);
+
+            return Encoding.UTF8.GetString(rsa.Decrypt(Encoding.UTF8.GetBytes(sData), true));
+        }
+    }
+}

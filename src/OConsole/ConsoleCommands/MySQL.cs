@@ -1,0 +1,6 @@
+namespace OubHackMS.OConsole.ConsoleCommands
+{
+    class MySQL
+    {
+    }
+}
