@@ -13,9 +13,12 @@ namespace OubHackMS.Core
         private IPAddress addr = IPAddress.Any;
         private int port = 8800, iMaxLines = 30;
         private ManualResetEvent mre = new ManualResetEvent(true);
+        private Servers.Server server;
 
-        public QueryListener()
+        public QueryListener(Servers.Server server)
         {
+            this.server = server;
+
             sock = new Socket(addr.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
 
             sock.Bind(new IPEndPoint(addr, port));
@@ -46,6 +49,10 @@ namespace OubHackMS.Core
 
         private void onConnect(IAsyncResult res)
         {
+            Socket client = ((Socket)res.AsyncState).EndAccept(res);
+            mre.Set();
+
+            server.onClient(new NetworkStream(client, true));
         }
     }
 }

@@ -61,7 +61,7 @@ namespace OubHackMS.MySQL
             }
         }
 
-        public void execute(string sQuery)
+        public void execute(string sQuery, params object[] oArgs)
         {
             connect();
 
@@ -69,13 +69,14 @@ namespace OubHackMS.MySQL
             {
                 IDbCommand mCommand = mConnection.CreateCommand();
                 mCommand.CommandText = sQuery;
+                bind(mCommand, oArgs);
                 mCommand.ExecuteNonQuery();
             }
 
             close();
         }
 
-        public IDataReader query(string sQuery)
+        public IDataReader query(string sQuery, params object[] oArgs)
         {
             connect();
 
@@ -83,10 +84,17 @@ namespace OubHackMS.MySQL
             {
                 IDbCommand mCommand = mConnection.CreateCommand();
                 mCommand.CommandText = sQuery;
+                bind(mCommand, oArgs);
                 return mCommand.ExecuteReader();
             }
 
             return null;
+        }
+
+        private void bind(IDbCommand mCommand, object[] oArgs)
+        {
+            for (int i = 0; i < oArgs.Length; i++)
+                ((MySqlCommand)mCommand).Parameters.AddWithValue("@" + i, oArgs[i]);
         }
     }
 }

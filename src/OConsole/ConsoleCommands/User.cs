@@ -103,6 +103,38 @@ namespace OubHackMS.OConsole.ConsoleCommands
 
         private bool commandQuery(string sCommand, string[] sArgs)
         {
+            if (sArgs.Length < 1)
+            {
+                Console.WriteLine("Usage : user query <name>");
+            }
+            else
+            {
+                try
+                {
+                    Users.User u = userdb.getFromDB(sArgs[0]);
+                    if (u != null)
+                    {
+                        Console.WriteLine(" = === = " + u.sUsername + " = === = ");
+                        Console.WriteLine("\tSteam ID : " + u.lSteamID);
+                        Console.WriteLine("\tMD5 password : " + u.sPassword);
+
+                        if (u.bIsBanned)
+                        {
+                            Console.WriteLine("\tBan admin : " + u.sBanAdmin);
+                            Console.WriteLine("\tBan reason : " + u.sBanReason);
+                        }
+                    }
+                    else
+                    {
+                        Console.WriteLine("User not found!");
+                    }
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("ERROR : " + e.Message);
+                }
+            }
+
             return true;
         }
     }

@@ -1,0 +1,10 @@
+CREATE TABLE IF NOT EXISTS users (
+    username VARCHAR(32) NOT NULL PRIMARY KEY,
+    password CHAR(32) NOT NULL,
+    steam_id BIGINT NOT NULL,
+    perm_key BINARY(32) NOT NULL,
+    perm_iv BINARY(16) NOT NULL,
+    banned BOOLEAN NOT NULL DEFAULT FALSE,
+    ban_admin VARCHAR(32) NOT NULL DEFAULT '',
+    ban_reason VARCHAR(255) NOT NULL DEFAULT ''
+);
