@@ -179,7 +179,11 @@ public class ProgramTests : IClassFixture<ProgramFixture>
 
         string sMessage;
         using (TcpClient client = connect())
+        {
             Assert.False(login(client.GetStream(), sName, "secret", out sMessage));
+            // the refusal is written before the session is dropped: a next answer on this connection comes after it
+            Assert.False(logout(client.GetStream(), 0));
+        }
 
         Assert.Equal("Banned by admin for : 'cheating'.", sMessage);
         program.run("user info " + sName, "User not found!");
