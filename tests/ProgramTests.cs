@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
 
 using MySql.Data.MySqlClient;
 using Xunit;
@@ -147,6 +149,22 @@ public class ProgramTests : IClassFixture<ProgramFixture>
     }
 
     [Fact]
+    public void loginsAtOnceAllGetASession()
+    {
+        string sName = newUser("secret", "1");
+
+        Task<bool>[] tLogins = new Task<bool>[10];
+        for (int i = 0; i < tLogins.Length; i++)
+            tLogins[i] = Task.Factory.StartNew(() =>
+            {
+                using (TcpClient client = connect())
+                    return login(client.GetStream(), sName, "secret", out _);
+            }, TaskCreationOptions.LongRunning);
+
+        Assert.All(tLogins, t => Assert.True(t.Result));
+    }
+
+    [Fact]
     public void loginRefusesBadPasswordAndUnknownName()
     {
         string sName = newUser("secret", "1");
@@ -228,7 +246,22 @@ public class DatabaseDownTests
         using (ProgramFixture program = new ProgramFixture("exec unshare -n sh -c 'ip link set lo up && exec {0}'"))
         {
             Assert.Contains("FATAL ERROR : ", program.output());
+            Assert.DoesNotContain("removed!", program.run("user remove a", "ERROR : "));
             program.run("crypto do_md5 a b", "0cc9cd4dd26c5137b675a0d819cb9ab0");
+        }
+    }
+}
+
+public class ClosedInputTests
+{
+    [Fact]
+    public void startWithClosedInputGoesOn()
+    {
+        // a network namespace of its own keeps port 8800 free for the other tests
+        using (ProgramFixture program = new ProgramFixture("exec unshare -n sh -c 'ip link set lo up && {0} </dev/null; echo exited'"))
+        {
+            Thread.Sleep(1000);
+            Assert.DoesNotContain("exited", program.output());
         }
     }
 }

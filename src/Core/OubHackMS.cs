@@ -19,14 +19,14 @@ namespace OubHackMS.Core
                 _class.Link(this);
 
                 LinkedClasses.Add(sName, _class);
+
+                Log(Level.PRINT, sName + " loaded!");
             }
             catch (System.Exception e)
             {
                 Log(Level.LOG_CONSOLE_ERROR, "Exception occured whilst adding " + sName + "! - " + e.Message);
                 Log(Level.LOG_FILE, "Exception occured whilst adding " + sName + "!  -  " + e);
             }
-
-            Log(Level.PRINT, sName + " loaded!");
         }
 
         public LinkedClass GetClass(string sClass)

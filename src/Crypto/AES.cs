@@ -59,9 +59,8 @@ namespace OubHackMS.Crypto
                 using (MemoryStream msEncrypt = new MemoryStream())
                 {
                     using (CryptoStream csEncrypt = new CryptoStream(msEncrypt, encryptor, CryptoStreamMode.Write))
-                    using (StreamWriter swEncrypt = new StreamWriter(csEncrypt))
                     {
-                        swEncrypt.Write(Encoding.ASCII.GetString(bText));
+                        csEncrypt.Write(bText, 0, bText.Length);
                     }
                     
                     encrypted = msEncrypt.ToArray();

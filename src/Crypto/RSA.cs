@@ -1,3 +1,4 @@
+using System;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -25,14 +26,14 @@ namespace OubHackMS.Crypto
         {
             rsa.FromXmlString(sXML);
 
-            return Encoding.UTF8.GetString(rsa.Encrypt(Encoding.UTF8.GetBytes(sData), true));
+            return Convert.ToBase64String(rsa.Encrypt(Encoding.UTF8.GetBytes(sData), true));
         }
 
         public static string decrypt(string sXML, string sData)
         {
             rsa.FromXmlString(sXML);
 
-            return Encoding.UTF8.GetString(rsa.Decrypt(Encoding.UTF8.GetBytes(sData), true));
+            return Encoding.UTF8.GetString(rsa.Decrypt(Convert.FromBase64String(sData), true));
         }
     }
 }

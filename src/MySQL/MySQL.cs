@@ -9,12 +9,15 @@ namespace OubHackMS.MySQL
 {
     class MySQL : LinkedClass
     {
-        private IDbConnection mConnection;
+        // one connection a thread: the console and each client's thread reach the database at once
+        [ThreadStatic]
+        private static IDbConnection mConnection;
         private string connectionString = "Server=127.0.0.1;Database=oubliette;Uid=oubliette;Pwd=<password>;Pooling=false";
 
         public override void onLink()
         {
             connect();
+            close();
         }
 
         private void connect()
@@ -65,15 +68,20 @@ namespace OubHackMS.MySQL
         {
             connect();
 
-            if(mConnection != null)
+            try
             {
-                IDbCommand mCommand = mConnection.CreateCommand();
-                mCommand.CommandText = sQuery;
-                bind(mCommand, oArgs);
-                mCommand.ExecuteNonQuery();
+                if(mConnection != null)
+                {
+                    IDbCommand mCommand = mConnection.CreateCommand();
+                    mCommand.CommandText = sQuery;
+                    bind(mCommand, oArgs);
+                    mCommand.ExecuteNonQuery();
+                }
             }
-
-            close();
+            finally
+            {
+                close();
+            }
         }
 
         public IDataReader query(string sQuery, params object[] oArgs)

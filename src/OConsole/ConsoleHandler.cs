@@ -57,9 +57,17 @@ namespace OubHackMS.OConsole
 
             new System.Threading.Thread(() =>
             {
-                while (true)
+                string sCommand;
+                while ((sCommand = Console.ReadLine()) != null)
                 {
-                    onCommand(Console.ReadLine());
+                    try
+                    {
+                        onCommand(sCommand);
+                    }
+                    catch (Exception e)
+                    {
+                        Console.WriteLine("ERROR : " + e.Message);
+                    }
                 }
             }).Start();
         }

@@ -50,9 +50,9 @@ namespace OubHackMS.OConsole.ConsoleCommands
             }
             else
             {
-                Console.WriteLine("User '" + sArgs[0] + "' removed!");
-
                 Login.removeUser(sArgs[0]);
+
+                Console.WriteLine("User '" + sArgs[0] + "' removed!");
             }
 
             return true;
