@@ -24,7 +24,7 @@ namespace OubHackMS.Servers.Handlers
 
             string sName = reader.ReadString();
             string sPw = reader.ReadString();
-            byte sBranch = reader.ReadByte();
+            byte bBranch = reader.ReadByte();
 
             if (userdb.doLogin(sName, sPw))
             {
@@ -40,7 +40,7 @@ namespace OubHackMS.Servers.Handlers
                 {
                     writer.Write(true);
                     user.sIP = "lol";
-                    user.bBranch = sBranch;
+                    user.bBranch = bBranch;
                     writer.Write(user.bKey.Length);
                     writer.Write(user.bKey, 0, user.bKey.Length);
                     writer.Write(user.bIV.Length);
