@@ -8,7 +8,7 @@ namespace OubHackMS.Crypto
     {
         static System.Security.Cryptography.RSACryptoServiceProvider rsa = new System.Security.Cryptography.RSACryptoServiceProvider(2048);
 
-        public static byte[] encrpyt(string sXML, byte[] bData)
+        public static byte[] encrypt(string sXML, byte[] bData)
         {
             rsa.FromXmlString(sXML);
 
@@ -22,7 +22,7 @@ namespace OubHackMS.Crypto
             return rsa.Decrypt(bData, true);
         }
 
-        public static string encrpyt(string sXML, string sData)
+        public static string encrypt(string sXML, string sData)
         {
             rsa.FromXmlString(sXML);
 
