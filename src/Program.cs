@@ -9,7 +9,7 @@ namespace OubHackMS
     {
         static void Main(string[] args)
         {
-            OubHackMS.Core.OubHackMS m = new OubHackMS.Core.OubHackMS();
+            new Core.OubHackMS();
         }
     }
 }

@@ -12,8 +12,7 @@ namespace OubHackMS.Logging
 
         public Logger()
         {
-            Assembly a = Assembly.GetCallingAssembly();
-            Type[] types = a.GetTypes();
+            Type[] types = Assembly.GetCallingAssembly().GetTypes();
 
             for (int i = 0; i < types.Length; i++)
             {
