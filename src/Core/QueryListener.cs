@@ -11,7 +11,7 @@ namespace OubHackMS.Core
     {
         private Socket sock;
         private IPAddress addr = IPAddress.Any;
-        private int port = 8800, iMaxLines = 30;
+        private int port = 8800, iBacklog = 30;
         private ManualResetEvent mre = new ManualResetEvent(true);
         private Servers.Server server;
 
@@ -22,7 +22,7 @@ namespace OubHackMS.Core
             sock = new Socket(addr.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
 
             sock.Bind(new IPEndPoint(addr, port));
-            sock.Listen(iMaxLines);
+            sock.Listen(iBacklog);
 
             sock.BeginAccept(onConnect, sock);
 
