@@ -17,6 +17,6 @@ namespace OubHackMS.Logging
             Console.Write(DateTime.Now.ToString(sFormat) + " ");
         }
 
-        public virtual void onLog(params object[] args) { Console.WriteLine("LOGGER NOT IMPLEMENTED"); }
+        public virtual void onLog(params object[] oArgs) { Console.WriteLine("LOGGER NOT IMPLEMENTED"); }
     }
 }
